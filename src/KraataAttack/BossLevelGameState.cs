@@ -44,7 +44,7 @@ namespace KraataAttack
             AddGameObject(player);
 
             backdrop = SpriteManager.Backdrop;
-            blankTex = Utilities.ColorTexture.Create(game.GraphicsDevice, Microsoft.Xna.Framework.Graphics.Color.White);
+            blankTex = Utilities.ColorTexture.Create(game.GraphicsDevice, Color.White);
             // The play area leaves a 192-pixel margin on each side and 52 pixels at the top for
             // the health strip, so at 1280 wide it is 896 wide starting at X 192.
             Bounds = new Microsoft.Xna.Framework.Rectangle(192, 52, game.GraphicsDevice.Viewport.Width - 384, game.GraphicsDevice.Viewport.Height - 52);
@@ -174,7 +174,7 @@ namespace KraataAttack
         {
             var elapsed = GetElapsedTime(gt);
             spriteBatch.Begin();
-            spriteBatch.Draw(backdrop, new Microsoft.Xna.Framework.Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, game.GraphicsDevice.Viewport.Height), Microsoft.Xna.Framework.Graphics.Color.White);
+            spriteBatch.Draw(backdrop, new Microsoft.Xna.Framework.Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, game.GraphicsDevice.Viewport.Height), Color.White);
             foreach (var obj in GameObjects)
             {
                 if (obj.Active)
@@ -187,7 +187,7 @@ namespace KraataAttack
             // game objects and below the health strip and banners.
             Splat.Draw(gt); Explosion.Draw(gt);
             spriteBatch.Begin();
-            spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, 52), Microsoft.Xna.Framework.Graphics.Color.Black);
+            spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, 52), Color.Black);
             {
                 int padding = 8;
                 var health = player.Health;
@@ -195,10 +195,10 @@ namespace KraataAttack
                 var healthSize = GameValues.font.MeasureString("HEALTH") + new Vector2(padding, padding);
                 var healthBarSize = new Vector2(192, 16);
                 var healthStrSize = GameValues.font.MeasureString("HEALTH");
-                spriteBatch.DrawString(GameValues.font, "HEALTH", new Vector2(32 + healthSize.X + (healthBarSize.X / 2) - (healthStrSize.X / 2), padding), Microsoft.Xna.Framework.Graphics.Color.White);
-                spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)healthBarSize.X, (int)healthBarSize.Y), Microsoft.Xna.Framework.Graphics.Color.Red);
+                spriteBatch.DrawString(GameValues.font, "HEALTH", new Vector2(32 + healthSize.X + (healthBarSize.X / 2) - (healthStrSize.X / 2), padding), Color.White);
+                spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)healthBarSize.X, (int)healthBarSize.Y), Color.Red);
                 // Health maps onto the bar on a 0..100 scale, e.g. 50 gives 96 of the 192 pixels.
-                spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)MathHelper.Lerp(0f, healthBarSize.X, (float)health / 100f), (int)healthBarSize.Y), Microsoft.Xna.Framework.Graphics.Color.Lime);
+                spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)MathHelper.Lerp(0f, healthBarSize.X, (float)health / 100f), (int)healthBarSize.Y), Color.Lime);
                 // Started together with an inactive boss marks the victory phase, because the
                 // death branch runs only while the boss is still active.
                 if (gameOverTimer.Started && !boss.Active)
@@ -206,15 +206,15 @@ namespace KraataAttack
                     string text = "CLEAR!!";
                     var textSize = GameValues.font.MeasureString(text);
                     var textLoc = new Vector2((game.GraphicsDevice.Viewport.Width - textSize.X) / 2f, (game.GraphicsDevice.Viewport.Height - textSize.Y) / 2f);
-                    spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Microsoft.Xna.Framework.Graphics.Color.Black);
-                    spriteBatch.DrawString(GameValues.font, text, textLoc, Microsoft.Xna.Framework.Graphics.Color.White);
+                    spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
+                    spriteBatch.DrawString(GameValues.font, text, textLoc, Color.White);
 
                     text = "+5000!";
                     textSize = GameValues.font.MeasureString(text);
                     // The 0.6 factor puts "+5000!" below the centred "CLEAR!!".
                     textLoc = new Vector2((game.GraphicsDevice.Viewport.Width - textSize.X) / 2f, (game.GraphicsDevice.Viewport.Height - textSize.Y) * 0.6f);
-                    spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Microsoft.Xna.Framework.Graphics.Color.Black);
-                    spriteBatch.DrawString(GameValues.font, text, textLoc, Microsoft.Xna.Framework.Graphics.Color.White);
+                    spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
+                    spriteBatch.DrawString(GameValues.font, text, textLoc, Color.White);
                 }
                 if (levelStartTimer.Started)
                 {
@@ -225,8 +225,8 @@ namespace KraataAttack
                     string text = "PAUSED";
                     var textSize = GameValues.font.MeasureString(text);
                     var textLoc = new Vector2((game.GraphicsDevice.Viewport.Width - textSize.X) / 2f, (game.GraphicsDevice.Viewport.Height - textSize.Y) / 2f);
-                    spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Microsoft.Xna.Framework.Graphics.Color.Black);
-                    spriteBatch.DrawString(GameValues.font, text, textLoc, Microsoft.Xna.Framework.Graphics.Color.White);
+                    spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
+                    spriteBatch.DrawString(GameValues.font, text, textLoc, Color.White);
                 }
                 spriteBatch.End();
             }
@@ -238,8 +238,8 @@ namespace KraataAttack
             var textSize = GameValues.font.MeasureString(text);
             // The 0.4 factor puts this banner above the screen centre.
             var textLoc = new Vector2((game.GraphicsDevice.Viewport.Width - textSize.X) / 2f, (game.GraphicsDevice.Viewport.Height - textSize.Y) * 0.4f);
-            spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Microsoft.Xna.Framework.Graphics.Color.Black);
-            spriteBatch.DrawString(GameValues.font, text, textLoc, Microsoft.Xna.Framework.Graphics.Color.White);
+            spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
+            spriteBatch.DrawString(GameValues.font, text, textLoc, Color.White);
         }
     }
 }

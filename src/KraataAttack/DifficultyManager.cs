@@ -17,7 +17,7 @@ namespace KraataAttack {
         public static float GetDifficultyWeightedValue(float min, float max) {
             // Difficulty is clamped to 0..15 and divided by 15, so difficulty 5 gives one third of
             // the way from min to max.
-            float time = MathHelper.Clamp(MathHelper.Clamp(Difficulty, 0, Difficulty), 0, maxDifficulty) / maxDifficulty;
+            float time = MathHelper.Clamp(MathHelper.Clamp(Difficulty, 0, Difficulty), 0, maxDifficulty) / (float)maxDifficulty;
             return LerpOver(min, max, time);
         }
 

@@ -66,7 +66,7 @@ namespace KraataAttack {
             // Maps x from 0 to the viewport width onto a pan of -1 to 1, so the centre of the
             // screen gives 0. A position off screen gives a pan outside that range.
             float panningRate = MathHelper.Lerp(-1f, 1f, position.X / _game.GraphicsDevice.Viewport.Width);
-            sound.Play(1f, 0f, panningRate, false);
+            sound.Play(1f, 0f, panningRate);
         }
 
         public static SoundEffect RandomHitSound {

@@ -39,7 +39,7 @@ namespace Particles
             minRotationSpeed = 0;
             maxRotationSpeed = 0;
             
-            spriteBlendMode = SpriteBlendMode.Additive;
+            spriteBlendMode = BlendState.Additive;
 
             DrawOrder = 200;
         }

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using KraataAttack;
@@ -41,7 +40,7 @@ namespace Particles
             minRotationSpeed = 0.0f;
             maxRotationSpeed = 0.0f;
 
-            spriteBlendMode = SpriteBlendMode.AlphaBlend;
+            spriteBlendMode = BlendState.AlphaBlend;
 
             // A high draw order puts splats over lower ordered components.
             DrawOrder = 100;

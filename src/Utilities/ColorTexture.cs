@@ -1,9 +1,10 @@
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Utilities {
     class ColorTexture {
         public static Texture2D Create(GraphicsDevice graphicsDevice) {
-            return Create(graphicsDevice, 1, 1, default(Microsoft.Xna.Framework.Graphics.Color));
+            return Create(graphicsDevice, 1, 1, default(Color));
         }
 
         public static Texture2D Create(GraphicsDevice graphicsDevice, Color color) {
@@ -15,7 +16,7 @@ namespace Utilities {
         /// </summary>
         public static Texture2D Create(GraphicsDevice graphicsDevice, int width, int height, Color color) {
             //initialize a texture
-            Texture2D texture = new Texture2D(graphicsDevice, width, height, 1, TextureUsage.None, SurfaceFormat.Color);
+            Texture2D texture = new Texture2D(graphicsDevice, width, height, false, SurfaceFormat.Color);
 
             //the array holds the color for each pixel in the texture
             Color[] data = new Color[width * height];
