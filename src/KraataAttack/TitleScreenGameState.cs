@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -22,7 +21,6 @@ namespace KraataAttack {
         Texture2D title;
         PlayerCharacter currentArea;
         Texture2D backdrop, kraataSprite;
-        Texture2D blankTex;
         
         /// <summary>
         /// Static, so the start cooldown runs once per program run and is not restarted when a game
@@ -132,20 +130,6 @@ namespace KraataAttack {
                 allowStart.TimeRemaining = 0; // skip the cool down after the title screen is over
             }
             lastKeyState = keyState;
-        }
-
-        public void DrawString(string text, float vertPos) {
-            SpriteFont font = GameValues.font;
-
-            Vector2 textSize = font.MeasureString(text);
-            // vertPos is a fraction of the free height, not of the screen, so 0.5 centres the text
-            // vertically.
-            Vector2 position = new Vector2((game.GraphicsDevice.Viewport.Width - textSize.X) / 2, (game.GraphicsDevice.Viewport.Height - textSize.Y) * vertPos);
-
-            // The box starts 4 pixels above and left of the text but is only 4 pixels larger, so
-            // it does not pad the right or bottom edge.
-            spriteBatch.Draw(blankTex, new Rectangle((int)position.X - 4, (int)position.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
-            spriteBatch.DrawString(font, text, position, Color.White);
         }
 
         public override void Draw(GameTime gt) {

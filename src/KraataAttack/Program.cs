@@ -1,0 +1,9 @@
+namespace KraataAttack {
+    static class Program {
+        static void Main(string[] args) {
+            using (Game1 game = new Game1()) {
+                game.Run();
+            }
+        }
+    }
+}
