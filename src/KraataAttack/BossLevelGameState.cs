@@ -34,9 +34,9 @@ namespace KraataAttack
         {
             spriteBatch = new Microsoft.Xna.Framework.Graphics.SpriteBatch(game.GraphicsDevice);
 
-            // The stage's player is built with PlayerCharacter.NULL, not with the Character stored
-            // in the constructor.
-            player = new PlayerGameObject(game, this, PlayerCharacter.NULL);
+            // The stage's player is built with the Character stored in the constructor, so the
+            // hero keeps its own blast.
+            player = new PlayerGameObject(game, this, Character);
             // With the origin at the sprite's bottom edge, the Y of 8 pixels above the viewport
             // bottom is where the player's feet stand.
             player.Origin.Y = player.Sprite.Height;

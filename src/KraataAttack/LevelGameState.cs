@@ -51,8 +51,6 @@ namespace KraataAttack
 
         public PlayerGameObject player;
 
-        protected Texture2D blankTex;
-
         protected Timer gameTimer = new Timer();
         private Timer difficultyTimer = new Timer();
 
@@ -69,7 +67,7 @@ namespace KraataAttack
             {PlayerCharacter.ONUA, "ONUA NUVA"},
             {PlayerCharacter.GALI, "GALI NUVA"},
             {PlayerCharacter.LEWA, "LEWA NUVA"},
-            {PlayerCharacter.KOPAKA, "KOPKAKA NUVA"},
+            {PlayerCharacter.KOPAKA, "KOPAKA NUVA"},
             };
 
         Dictionary<PlayerCharacter, string> charTips = new Dictionary<PlayerCharacter, string>() { 
