@@ -55,8 +55,8 @@ namespace KraataAttack {
         }
 
         public override void Draw(float timeElapsed, SpriteBatch spriteBatch) {
-            // While the hit flash runs, the enemy is left out on the "on" half of each period.
-            if (!(hitTimer.Started && Timer.Blink(hitTimer.CurrentTime, 0.1f))) {
+            // While the hit flash runs, the enemy is left out on the "off" half of each period.
+            if (!hitTimer.Started || Timer.Blink(hitTimer.CurrentTime, 0.1f)) {
                 base.Draw(timeElapsed, spriteBatch);
             }
         }
