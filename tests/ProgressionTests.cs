@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using KraataAttack;
@@ -39,6 +40,27 @@ namespace Tests {
 
             Assert.Equal(score + 5000, ScoreManager.Score);
             Assert.IsType<LevelGameState>(GameState.CurrentState);
+        }
+
+        [Fact]
+        public void NuijagaStingsHalfASecondApartAtTopDifficulty() {
+            LevelGameState level = fixture.StartLevel();
+            DifficultyManager.Difficulty = 15;
+            NuijagaBossEnemy boss = new NuijagaBossEnemy(fixture.Game, level);
+            DifficultyManager.Difficulty = 0;
+            boss.Position = new Vector2(640, 200);
+
+            List<float> stings = new List<float>();
+            for (int i = 1; i <= 1500 && stings.Count < 2; i++) {
+                level.player.Position.X = boss.Position.X;
+                int health = level.player.Health;
+                boss.Update(0.01f);
+                if (level.player.Health < health) {
+                    stings.Add(i * 0.01f);
+                }
+            }
+            // The 0.3 s hold after a sting, then the 0.2 s sting interval.
+            Assert.Equal(0.5f, stings[1] - stings[0], 1);
         }
 
         [Fact]

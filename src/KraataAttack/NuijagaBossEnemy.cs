@@ -26,7 +26,7 @@ namespace KraataAttack
         private int DAMAGE = 15;
         private int MAX_STING = DifficultyManager.GetDifficultyWeightedInt(1, 5);
         private Timer paceTimer = new Timer(DifficultyManager.GetDifficultyWeightedInt(4, 8));
-        private Timer stingTimer = new Timer(DifficultyManager.GetDifficultyWeightedInt(0.7f, 0.2f));
+        private Timer stingTimer = new Timer(DifficultyManager.GetDifficultyWeightedValue(0.7f, 0.2f));
         private Timer stingHoldTimer = new Timer(0.3f);
 
         private float paceYTarget;
