@@ -68,6 +68,12 @@ namespace Tests {
         }
 
         [Fact]
+        public void SoundFromBeyondTheScreenEdgePlays() {
+            SoundManager.PlaySound(SoundManager.Shoot, new Vector2(-100, 300));
+            SoundManager.PlaySound(SoundManager.Shoot, new Vector2(1400, 300));
+        }
+
+        [Fact]
         public void PlayerBlastsAreCapped() {
             int taken = Enumerable.Range(0, 10).Count(i => PlayerBlastManager.AddBlast(level.player.GetBlast(), new Vector2(500, 400)));
             Assert.InRange(taken, 1, 9);

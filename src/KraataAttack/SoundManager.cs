@@ -64,8 +64,8 @@ namespace KraataAttack {
 
         public static void PlaySound(SoundEffect sound, Vector2 position) {
             // Maps x from 0 to the viewport width onto a pan of -1 to 1, so the centre of the
-            // screen gives 0. A position off screen gives a pan outside that range.
-            float panningRate = MathHelper.Lerp(-1f, 1f, position.X / _game.GraphicsDevice.Viewport.Width);
+            // screen gives 0. A position off screen pans to the nearer edge.
+            float panningRate = MathHelper.Clamp(MathHelper.Lerp(-1f, 1f, position.X / _game.GraphicsDevice.Viewport.Width), -1f, 1f);
             sound.Play(1f, 0f, panningRate);
         }
 
