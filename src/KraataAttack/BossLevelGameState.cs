@@ -1,4 +1,6 @@
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +34,7 @@ namespace KraataAttack
 
         public override void LoadContent()
         {
-            spriteBatch = new Microsoft.Xna.Framework.Graphics.SpriteBatch(game.GraphicsDevice);
+            spriteBatch = new SpriteBatch(game.GraphicsDevice);
 
             // The stage's player is built with the Character stored in the constructor, so the
             // hero keeps its own blast.
@@ -47,7 +49,7 @@ namespace KraataAttack
             blankTex = Utilities.ColorTexture.Create(game.GraphicsDevice, Color.White);
             // The play area leaves a 192-pixel margin on each side and 52 pixels at the top for
             // the health strip, so at 1280 wide it is 896 wide starting at X 192.
-            Bounds = new Microsoft.Xna.Framework.Rectangle(192, 52, game.GraphicsDevice.Viewport.Width - 384, game.GraphicsDevice.Viewport.Height - 52);
+            Bounds = new Rectangle(sidePadding, TOP_PADDING, game.GraphicsDevice.Viewport.Width - sidePadding * 2, game.GraphicsDevice.Viewport.Height - TOP_PADDING);
             Explosion = new Particles.ExplosionParticleSystem(game, 3, "Sprites\\explosion", spriteBatch);
             Splat = new Particles.SplatParticleSystem(game, 3, spriteBatch);
             Explosion.Initialize(); Splat.Initialize();
@@ -63,18 +65,18 @@ namespace KraataAttack
 
             // Seeding the previous key state here stops a key held from the prior screen from
             // counting as a fresh press on the first frame.
-            lastKeyState = Microsoft.Xna.Framework.Input.Keyboard.GetState();
+            lastKeyState = Keyboard.GetState();
         }
 
         public override void Update(GameTime gt)
         {
-            var keys = Microsoft.Xna.Framework.Input.Keyboard.GetState();
+            var keys = Keyboard.GetState();
             var elapsed = GetElapsedTime(gt);
             // While the intro timer runs, only the timer and Escape are handled; pause and
             // gameplay start only after it finishes.
             if (!levelStartTimer.Started)
             {
-                if (keys.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.P) && lastKeyState.IsKeyUp(Microsoft.Xna.Framework.Input.Keys.P))
+                if (keys.IsKeyDown(Keys.P) && lastKeyState.IsKeyUp(Keys.P))
                 {
                     paused = !paused;
                 }
@@ -103,7 +105,7 @@ namespace KraataAttack
                         }
                         // Escape skips the remaining death delay, so the life is spent on the
                         // following frame.
-                        if (keys.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Escape) && lastKeyState.IsKeyUp(Microsoft.Xna.Framework.Input.Keys.Escape))
+                        if (keys.IsKeyDown(Keys.Escape) && lastKeyState.IsKeyUp(Keys.Escape))
                         {
                             gameOverTimer.TimeRemaining = 0f;
                         }
@@ -142,7 +144,7 @@ namespace KraataAttack
                         Splat.Update(gt);
                         // During play Escape forfeits the fight by zeroing the player's health,
                         // which starts the death sequence on the next frame.
-                        if (keys.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Escape) && lastKeyState.IsKeyUp(Microsoft.Xna.Framework.Input.Keys.Escape))
+                        if (keys.IsKeyDown(Keys.Escape) && lastKeyState.IsKeyUp(Keys.Escape))
                         {
                             player.Health = 0;
                             paused = false;
@@ -160,7 +162,7 @@ namespace KraataAttack
                     levelStartTimer.Started = false;
                     SoundManager.PlayLoop(SoundManager.BossFightMusic);
                 }
-                if (keys.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Escape) && lastKeyState.IsKeyUp(Microsoft.Xna.Framework.Input.Keys.Escape))
+                if (keys.IsKeyDown(Keys.Escape) && lastKeyState.IsKeyUp(Keys.Escape))
                 {
                     levelStartTimer.TimeRemaining = 0f;
                 }
@@ -174,7 +176,7 @@ namespace KraataAttack
         {
             var elapsed = GetElapsedTime(gt);
             spriteBatch.Begin();
-            spriteBatch.Draw(backdrop, new Microsoft.Xna.Framework.Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, game.GraphicsDevice.Viewport.Height), Color.White);
+            spriteBatch.Draw(backdrop, new Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, game.GraphicsDevice.Viewport.Height), Color.White);
             foreach (var obj in GameObjects)
             {
                 if (obj.Active)
@@ -187,18 +189,18 @@ namespace KraataAttack
             // game objects and below the health strip and banners.
             Splat.Draw(gt); Explosion.Draw(gt);
             spriteBatch.Begin();
-            spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, 52), Color.Black);
+            spriteBatch.Draw(blankTex, new Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, TOP_PADDING), Color.Black);
             {
                 int padding = 8;
                 var health = player.Health;
 
                 var healthSize = GameValues.font.MeasureString("HEALTH") + new Vector2(padding, padding);
-                var healthBarSize = new Vector2(192, 16);
+                var healthBarSize = new Vector2(sidePadding, 16);
                 var healthStrSize = GameValues.font.MeasureString("HEALTH");
                 spriteBatch.DrawString(GameValues.font, "HEALTH", new Vector2(32 + healthSize.X + (healthBarSize.X / 2) - (healthStrSize.X / 2), padding), Color.White);
-                spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)healthBarSize.X, (int)healthBarSize.Y), Color.Red);
+                spriteBatch.Draw(blankTex, new Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)healthBarSize.X, (int)healthBarSize.Y), Color.Red);
                 // Health maps onto the bar on a 0..100 scale, e.g. 50 gives 96 of the 192 pixels.
-                spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)MathHelper.Lerp(0f, healthBarSize.X, (float)health / 100f), (int)healthBarSize.Y), Color.Lime);
+                spriteBatch.Draw(blankTex, new Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)MathHelper.Lerp(0f, healthBarSize.X, health / 100f), (int)healthBarSize.Y), Color.Lime);
                 // Started together with an inactive boss marks the victory phase, because the
                 // death branch runs only while the boss is still active.
                 if (gameOverTimer.Started && !boss.Active)
@@ -206,14 +208,14 @@ namespace KraataAttack
                     string text = "CLEAR!!";
                     var textSize = GameValues.font.MeasureString(text);
                     var textLoc = new Vector2((game.GraphicsDevice.Viewport.Width - textSize.X) / 2f, (game.GraphicsDevice.Viewport.Height - textSize.Y) / 2f);
-                    spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
+                    spriteBatch.Draw(blankTex, new Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
                     spriteBatch.DrawString(GameValues.font, text, textLoc, Color.White);
 
                     text = "+5000!";
                     textSize = GameValues.font.MeasureString(text);
                     // The 0.6 factor puts "+5000!" below the centred "CLEAR!!".
                     textLoc = new Vector2((game.GraphicsDevice.Viewport.Width - textSize.X) / 2f, (game.GraphicsDevice.Viewport.Height - textSize.Y) * 0.6f);
-                    spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
+                    spriteBatch.Draw(blankTex, new Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
                     spriteBatch.DrawString(GameValues.font, text, textLoc, Color.White);
                 }
                 if (levelStartTimer.Started)
@@ -225,7 +227,7 @@ namespace KraataAttack
                     string text = "PAUSED";
                     var textSize = GameValues.font.MeasureString(text);
                     var textLoc = new Vector2((game.GraphicsDevice.Viewport.Width - textSize.X) / 2f, (game.GraphicsDevice.Viewport.Height - textSize.Y) / 2f);
-                    spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
+                    spriteBatch.Draw(blankTex, new Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
                     spriteBatch.DrawString(GameValues.font, text, textLoc, Color.White);
                 }
                 spriteBatch.End();
@@ -238,7 +240,7 @@ namespace KraataAttack
             var textSize = GameValues.font.MeasureString(text);
             // The 0.4 factor puts this banner above the screen centre.
             var textLoc = new Vector2((game.GraphicsDevice.Viewport.Width - textSize.X) / 2f, (game.GraphicsDevice.Viewport.Height - textSize.Y) * 0.4f);
-            spriteBatch.Draw(blankTex, new Microsoft.Xna.Framework.Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
+            spriteBatch.Draw(blankTex, new Rectangle((int)textLoc.X - 4, (int)textLoc.Y - 4, (int)textSize.X + 4, (int)textSize.Y + 4), Color.Black);
             spriteBatch.DrawString(GameValues.font, text, textLoc, Color.White);
         }
     }
