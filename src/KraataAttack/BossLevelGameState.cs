@@ -194,13 +194,13 @@ namespace KraataAttack
                 int padding = 8;
                 var health = player.Health;
 
-                var healthSize = GameValues.font.MeasureString("HEALTH") + new Vector2(padding, padding);
-                var healthBarSize = new Vector2(sidePadding, 16);
-                var healthStrSize = GameValues.font.MeasureString("HEALTH");
-                spriteBatch.DrawString(GameValues.font, "HEALTH", new Vector2(32 + healthSize.X + (healthBarSize.X / 2) - (healthStrSize.X / 2), padding), Color.White);
-                spriteBatch.Draw(blankTex, new Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)healthBarSize.X, (int)healthBarSize.Y), Color.Red);
+                var healthStringSize = GameValues.font.MeasureString("HEALTH") + new Vector2(padding, padding);
+                var healthBarDimensions = new Vector2(sidePadding, 16);
+                var actualHealthStringSize = GameValues.font.MeasureString("HEALTH");
+                spriteBatch.DrawString(GameValues.font, "HEALTH", new Vector2(32 + healthStringSize.X + (healthBarDimensions.X / 2) - (actualHealthStringSize.X / 2), padding), Color.White);
+                spriteBatch.Draw(blankTex, new Rectangle((int)healthStringSize.X + 32, (int)actualHealthStringSize.Y + padding, (int)healthBarDimensions.X, (int)healthBarDimensions.Y), Color.Red);
                 // Health maps onto the bar on a 0..100 scale, e.g. 50 gives 96 of the 192 pixels.
-                spriteBatch.Draw(blankTex, new Rectangle((int)healthSize.X + 32, (int)healthStrSize.Y + padding, (int)MathHelper.Lerp(0f, healthBarSize.X, health / 100f), (int)healthBarSize.Y), Color.Lime);
+                spriteBatch.Draw(blankTex, new Rectangle((int)healthStringSize.X + 32, (int)actualHealthStringSize.Y + padding, (int)MathHelper.Lerp(0f, healthBarDimensions.X, health / 100f), (int)healthBarDimensions.Y), Color.Lime);
                 // Started together with an inactive boss marks the victory phase, because the
                 // death branch runs only while the boss is still active.
                 if (gameOverTimer.Started && !boss.Active)
