@@ -17,8 +17,8 @@ namespace KraataAttack {
         public static float GetDifficultyWeightedValue(float min, float max) {
             // Difficulty is clamped to 0..15 and divided by 15, so difficulty 5 gives one third of
             // the way from min to max.
-            float time = MathHelper.Clamp(MathHelper.Clamp(Difficulty, 0, Difficulty), 0, maxDifficulty) / (float)maxDifficulty;
-            return LerpOver(min, max, time);
+            float amount = MathHelper.Clamp(Difficulty, minDifficulty, maxDifficulty) / (float)maxDifficulty;
+            return LerpOver(min, max, amount);
         }
 
         public static int GetDifficultyWeightedInt(float min, float max) {
@@ -29,7 +29,7 @@ namespace KraataAttack {
             get { 
                 // The bounds are rolled again on every read, so each kraata gets its own speed,
                 // rounded to a whole number. At difficulty 0 this is 60 to 85.
-                return (float)GetDifficultyWeightedInt(RandomHelper.FloatBetween(60f, 85f), RandomHelper.FloatBetween(125f, MAX_TIME));
+                return GetDifficultyWeightedInt(RandomHelper.FloatBetween(60f, 85f), RandomHelper.FloatBetween(125f, 150f));
             }
         }
 
@@ -37,7 +37,7 @@ namespace KraataAttack {
             get {
                 // Weighted 1..3 and clamped to 2..3, then minus one, so health is always 1 or 2.
                 // It is 2 from about difficulty 4 on.
-                return (int)MathHelper.Clamp(GetDifficultyWeightedInt(1, 3), 2, 3) - 1;
+                return MathHelper.Clamp(GetDifficultyWeightedInt(1, 3), 2, 3) - 1;
             }
         }
 
