@@ -19,7 +19,7 @@ namespace KraataAttack
             base.OnHit(enemy);
             if (RandomHelper.GetByProbability(15))
             {
-                levelState.player.Health = (int)MathHelper.Clamp(levelState.player.Health + 5, 0, levelState.player.MaxHealth);
+                levelState.player.Health = MathHelper.Clamp(levelState.player.Health + 5, 0, levelState.player.MaxHealth);
             }
         }
     }

@@ -63,7 +63,7 @@ namespace KraataAttack {
             // kill yourself
             if (Health <= 0) {
                 SoundManager.PlaySound(SoundManager.Boom, Position);
-                (state as LevelGameState).Explosion.AddParticles(Position);
+                levelState.Explosion.AddParticles(Position);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace KraataAttack {
 
         public static void AddScore(int score) {
             // boosts every 1/5th of the difficulty
-            int boost = (int)MathHelper.Clamp((float)(DifficultyManager.Difficulty / 5), 1, 3);
+            int boost = MathHelper.Clamp(DifficultyManager.Difficulty / 5, 1, 3);
             Score += (score * boost); 
         }
 

@@ -27,7 +27,7 @@ namespace KraataAttack {
 
             // kill yourself
             if (Health <= 0) {
-                (state as LevelGameState).Splat.AddParticles(Position);
+                levelState.Splat.AddParticles(Position);
                 Active = false;
             }
         }
