@@ -17,8 +17,7 @@ namespace KraataAttack
         /// </summary>
         public static bool GetByProbability(int probability)
         {
-            int next = random.Next(0, probability);
-            return next == 0;
+            return random.Next(0, probability) == 0;
         }
     }
 }
