@@ -8,7 +8,7 @@ namespace KraataAttack {
         /// Loads its own texture instead of taking one from SpriteManager, so it looks the same in
         /// every area.
         /// </summary>
-        public ShadowKraataGameObject(Game game, GameState state) : this(game.Content.Load<Texture2D>(@"Sprites\\shadowkraata"), game, state) {
+        public ShadowKraataGameObject(Game game, GameState state) : this(game.Content.Load<Texture2D>(@"Sprites\shadowkraata"), game, state) {
         }
 
         protected ShadowKraataGameObject(Texture2D sprite, Game game, GameState state) : base(sprite, game, state) {
