@@ -171,7 +171,7 @@ namespace KraataAttack {
             }
 
             // A black strip 52 pixels high covers the top of the screen on every state.
-            spriteBatch.Draw(blankTex, new Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, 52), Color.Black);
+            spriteBatch.Draw(blankTex, new Rectangle(0, 0, game.GraphicsDevice.Viewport.Width, LevelGameState.TOP_PADDING), Color.Black);
             if (allowStart.IsComplete) {
                 // Blinks off the title timer, so the blink phase starts again at each state
                 // change.
